@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using UIControls.Utilities;
+using Image = System.Drawing.Image;
 
 namespace UIControls
 {

@@ -13,7 +13,7 @@ namespace UIControls.Utilities
     /// Runs Ghostscript to turn a PS or EPS file into numbered JPEG pages in a temp folder and
     /// yields each page file as it is finished.
     /// </summary>
-    internal class GSJpegger :IEnumerable<FileInfo>
+    internal class GSJpegger :IEnumerable<FileInfo>, IDisposable
     {
         string epsOutputName;
         string talkName;
@@ -184,5 +184,8 @@ namespace UIControls.Utilities
         }
         #endregion
 
+        public void Dispose()
+        {
+        }
         }
 }
