@@ -28,11 +28,6 @@ namespace Tests
             return pane;
         }
 
-        static void AwaitEnd(PSPaneScroll pane)
-        {
-            Assert.True(Rendering.PumpUntil(() => Rendering.Find<WaitForRender>(pane) == null));
-        }
-
         static float Brightness(FileInfo page)
         {
             using (Bitmap b = new Bitmap(page.FullName)) { return b.GetPixel(b.Width / 2, b.Height / 2).GetBrightness(); }
@@ -44,7 +39,7 @@ namespace Tests
             PSPaneScroll pane = Preview(Rendering.Input("twopages.ps",
                 "%!PS-Adobe-3.0\n%%Pages: 2\n%%EndComments\nshowpage\nclippath fill showpage\n"));
             Rendering.Log("twopages");
-            AwaitEnd(pane);
+            Rendering.AwaitEnd(pane);
 
             FileInfo[] pages = Rendering.Pages("twopages").GetFiles("*.jpg").OrderBy(f => f.Name).ToArray();
             Assert.Equal(new[] { "twopages-001.jpg", "twopages-002.jpg" }, pages.Select(f => f.Name));
@@ -58,7 +53,7 @@ namespace Tests
             const string body = "%%BoundingBox: 0 0 100 50\n%%EndComments\n0 0 100 50 rectfill showpage\n";
             PSPaneScroll eps = Preview(Rendering.Input("cropped.eps", "%!PS-Adobe-3.0 EPSF-3.0\n" + body));
             Assert.Contains("-dEPSCrop", Rendering.Log("cropped"));
-            AwaitEnd(eps);
+            Rendering.AwaitEnd(eps);
             using (Bitmap page = new Bitmap(Path.Combine(Rendering.Pages("cropped").FullName, "cropped-001.jpg")))
             {
                 Assert.Equal(2.0, (double)page.Width / page.Height, 1);
@@ -66,7 +61,7 @@ namespace Tests
 
             PSPaneScroll ps = Preview(Rendering.Input("uncropped.ps", "%!PS-Adobe-3.0\n" + body));
             Assert.DoesNotContain("-dEPSCrop", Rendering.Log("uncropped"));
-            AwaitEnd(ps);
+            Rendering.AwaitEnd(ps);
         }
 
         [Fact]

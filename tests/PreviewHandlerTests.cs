@@ -34,7 +34,7 @@ namespace Tests
                 Assert.Equal(window.ClientRectangle, pane.Parent.Bounds);
                 Assert.Contains(ps.FullName, Rendering.Log("handler"));
                 Assert.True(File.Exists(Path.Combine(Rendering.Pages("handler").FullName, "handler-001.jpg")));
-                Assert.True(Rendering.PumpUntil(() => Rendering.Find<WaitForRender>(pane) == null));
+                Rendering.AwaitEnd(pane);
 
                 handler.Unload();
                 Assert.Null(Rendering.Find<PSPaneScroll>(window));

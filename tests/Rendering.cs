@@ -64,6 +64,15 @@ namespace Tests
             return log;
         }
 
+        /// <summary>
+        /// Pumps until the pane's wait panel is gone: the first page is placed, or the error panel
+        /// shown.
+        /// </summary>
+        public static void AwaitEnd(Control pane)
+        {
+            Assert.True(PumpUntil(() => Find<UIControls.WaitForRender>(pane) == null));
+        }
+
         public static T Find<T>(Control root) where T : Control
         {
             return root.Controls.Cast<Control>()
