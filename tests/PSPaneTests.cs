@@ -34,10 +34,11 @@ namespace Tests
         }
 
         [Fact]
-        public void TwoPagePostscriptGivesBothPagesInOrder()
+        public void TwoPagePostscriptGivesBothPagesInOrderAndARerenderOnlyItsOwn()
         {
-            PSPaneScroll pane = Preview(Rendering.Input("twopages.ps",
-                "%!PS-Adobe-3.0\n%%Pages: 2\n%%EndComments\nshowpage\nclippath fill showpage\n"));
+            FileInfo input = Rendering.Input("twopages.ps",
+                "%!PS-Adobe-3.0\n%%Pages: 2\n%%EndComments\nshowpage\nclippath fill showpage\n");
+            PSPaneScroll pane = Preview(input);
             Rendering.Log("twopages");
             Rendering.AwaitEnd(pane);
 
@@ -45,6 +46,11 @@ namespace Tests
             Assert.Equal(new[] { "twopages-001.jpg", "twopages-002.jpg" }, pages.Select(f => f.Name));
             Assert.True(Brightness(pages[0]) > 0.9f, "the first page is the blank one");
             Assert.True(Brightness(pages[1]) < 0.1f, "the second page is the filled one");
+
+            // The same file, now of one page, rendered again: no page of the earlier run is left.
+            File.WriteAllText(input.FullName, "%!PS-Adobe-3.0\n%%Pages: 1\n%%EndComments\nshowpage\n");
+            Rendering.AwaitEnd(Preview(input));
+            Assert.Equal(new[] { "twopages-001.jpg" }, Rendering.Pages("twopages").GetFiles("*.jpg").Select(f => f.Name));
         }
 
         [Fact]

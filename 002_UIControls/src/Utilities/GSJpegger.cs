@@ -47,6 +47,9 @@ namespace UIControls.Utilities
             {
                 TempDirectory.Create();
             }
+            // Pages left by an earlier run, of this file or one sharing the folder, would be taken
+            // for new ones.
+            foreach (FileInfo oldPage in TempDirectory.GetFiles(epsOutputName + "-*.jpg")) { oldPage.Delete(); }
 
             FileInfo logInfo = new FileInfo(TempDirectory.FullName + "\\" + talkName + "-log.txt");
             
