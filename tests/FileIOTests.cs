@@ -26,6 +26,10 @@ namespace Tests
             copy.WriteSingleLine("only");
             Assert.Equal(new[] { "only" }, copy.GetLineIterator().ToArray());
             copy.Delete();
+
+            FileInfo created = new FileInfo(Path.Combine(dir, "sub", "created.txt"));
+            created.InsertAsFirstLine("new");
+            Assert.Equal(new[] { "new" }, created.GetLineIterator().ToArray());
         }
     }
 }

@@ -141,8 +141,8 @@ namespace UIControls.Utilities
         public static void InsertAsFirstLine(this FileInfo file, string newFirstLine)
         {
             // The whole file is loaded first because the writer below truncates it; a missing file
-            // makes this throw before anything is written.
-            var output = file.GetLineIterator().ToArray();
+            // has no lines, so the writer creates it.
+            var output = File.Exists(file.FullName) ? file.GetLineIterator().ToArray() : new string[0];
             // Writes back as UTF-8, whatever encoding the file had.
             using (var wtr = new StreamWriter(file.FullName, false, Encoding.UTF8))
             {
