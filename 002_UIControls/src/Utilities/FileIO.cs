@@ -70,11 +70,13 @@ namespace UIControls.Utilities
         public static FileInfo CopyToTempFile(this FileInfo file)
         {
             // GetTempFileName creates an empty file; the copy goes to a different name with the
-            // extension added, so that empty file stays behind.
-            FileInfo fi = new FileInfo(System.IO.Path.GetTempFileName() + file.Extension);
+            // extension added, so that empty file is deleted once the copy is made.
+            string tempName = System.IO.Path.GetTempFileName();
+            FileInfo fi = new FileInfo(tempName + file.Extension);
             // Overwrite is set because the target name is built from a temp name and may already
             // exist.
             file.CopyTo(fi.FullName, true);
+            File.Delete(tempName);
             fi.Refresh();
             return fi;
         }
