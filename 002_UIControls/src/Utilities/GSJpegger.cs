@@ -69,7 +69,6 @@ namespace UIControls.Utilities
             //NOPAUSE seems like it does nothing
             sinfo.Arguments = "-sDEVICE=jpeg -dJPEGQ=100 -r" + scalefactor.ToString() + "x" + scalefactor.ToString() +" -sOutputFile=\""
                 + epsOutputName + "-%03d.jpg\" -dBATCH -dNOPAUSE ";
-            // The comparison is case-sensitive, so ".EPS" gets no cropping.
             if (IsEPSFile()) { sinfo.Arguments += "-dEPSCrop "; }
             sinfo.Arguments += "\"" + PSFile.FullName + "\"";
             //No screen
@@ -143,7 +142,7 @@ namespace UIControls.Utilities
         
 
         private bool IsEPSFile()
-        { return PSFile.Extension == ".eps"; }
+        { return string.Equals(PSFile.Extension, ".eps", StringComparison.OrdinalIgnoreCase); }
         #endregion
 
         #region IEnumerable Members
