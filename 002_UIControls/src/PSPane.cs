@@ -115,7 +115,13 @@ namespace UIControls
                         // The stream stays open because Image.FromStream needs it for the image's
                         // lifetime; it is closed in OnHandleDestroyed.
                         FileStream memoryStream = new FileStream(f.FullName, FileMode.Open, FileAccess.Read);
-                        imageStreams.Add(memoryStream);
+                        // Under the lock OnHandleDestroyed closes the list with; once it has, the pane
+                        // is gone, so this stream is closed and rendering stops.
+                        lock (imageStreams)
+                        {
+                            if (streamsClosed) { memoryStream.Close(); return; }
+                            imageStreams.Add(memoryStream);
+                        }
 
                         Image img = Image.FromStream(memoryStream);
                         // Only the first call swaps the wait pane for the images; later calls do
@@ -139,6 +145,7 @@ namespace UIControls
         }
 
         List<FileStream> imageStreams = new List<FileStream>();
+        bool streamsClosed = false;
 
         private void PrepForFirstImage()
         {
@@ -182,8 +189,12 @@ namespace UIControls
         {
             base.OnHandleDestroyed(e);
             // Streams opened in Render are closed only here, once the window handle is gone.
-            foreach (FileStream f in imageStreams)
-            { f.Close(); }
+            lock (imageStreams)
+            {
+                streamsClosed = true;
+                foreach (FileStream f in imageStreams)
+                { f.Close(); }
+            }
 
             // Refresh is needed because DirectoryInfo caches Exists.
             if (TempFilesLocation != null) { TempFilesLocation.Refresh(); }
