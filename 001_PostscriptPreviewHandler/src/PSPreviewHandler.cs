@@ -8,7 +8,7 @@ namespace PostscriptPreviewHandler
 {
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("853f35e3-bd13-417b-b859-1df25be6c834")]
-    [ProgId("MsdnMag.ZipPreviewHandler")]
+    [ProgId("MsdnMag.PSPreviewHandler")]
     [PreviewHandler("Postscript/Encapsulated Postscript Preview Handler", ".eps;.ps",
         "{6593B5B8-1E2E-4482-8B67-3528000B57AD}")]
     [ComVisible(true)]
