@@ -115,7 +115,7 @@ namespace UIControls
                         // The stream stays open because Image.FromStream needs it for the image's
                         // lifetime; it is closed in OnHandleDestroyed.
                         FileStream memoryStream = new FileStream(f.FullName, FileMode.Open, FileAccess.Read);
-                        // Under the lock OnHandleDestroyed closes the list with; once it has, the pane
+                        // OnHandleDestroyed closes the list under the same lock; once it has, the pane
                         // is gone, so this stream is closed and rendering stops.
                         lock (imageStreams)
                         {
@@ -188,7 +188,8 @@ namespace UIControls
         protected override void OnHandleDestroyed(EventArgs e)
         {
             base.OnHandleDestroyed(e);
-            // Streams opened in Render are closed only here, once the window handle is gone.
+            // Streams opened in Render are closed here, once the window handle is gone; Render
+            // closes any it opens after this.
             lock (imageStreams)
             {
                 streamsClosed = true;
