@@ -114,16 +114,16 @@ namespace UIControls
                     {
                         // The stream stays open because Image.FromStream needs it for the image's
                         // lifetime; it is closed in OnHandleDestroyed.
-                        FileStream memoryStream = new FileStream(f.FullName, FileMode.Open, FileAccess.Read);
+                        FileStream imageStream = new FileStream(f.FullName, FileMode.Open, FileAccess.Read);
                         // OnHandleDestroyed closes the list under the same lock; once it has, the pane
                         // is gone, so this stream is closed and rendering stops.
                         lock (imageStreams)
                         {
-                            if (streamsClosed) { memoryStream.Close(); return; }
-                            imageStreams.Add(memoryStream);
+                            if (streamsClosed) { imageStream.Close(); return; }
+                            imageStreams.Add(imageStream);
                         }
 
-                        Image img = Image.FromStream(memoryStream);
+                        Image img = Image.FromStream(imageStream);
                         // Only the first call swaps the wait pane for the images; later calls do
                         // nothing.
                         PrepForFirstImage();

@@ -55,7 +55,7 @@ namespace UIControls.Utilities
             
 
             // Pages render at twice the screen DPI; at 96 DPI Ghostscript gets -r192x192.
-            int scalefactor = DPI * 2;
+            int resolution = DPI * 2;
             //The next line tells the ghost script console where to look to spit out its answer
 
             
@@ -67,7 +67,7 @@ namespace UIControls.Utilities
             //-dGraphicsAlphaBits tells gs how smooth the lines are
             //-dBATCH says exit after files are written
             //NOPAUSE seems like it does nothing
-            sinfo.Arguments = "-sDEVICE=jpeg -dJPEGQ=100 -r" + scalefactor.ToString() + "x" + scalefactor.ToString() +" -sOutputFile=\""
+            sinfo.Arguments = "-sDEVICE=jpeg -dJPEGQ=100 -r" + resolution.ToString() + "x" + resolution.ToString() +" -sOutputFile=\""
                 + epsOutputName + "-%03d.jpg\" -dBATCH -dNOPAUSE ";
             if (IsEPSFile()) { sinfo.Arguments += "-dEPSCrop "; }
             sinfo.Arguments += "\"" + PSFile.FullName + "\"";

@@ -43,14 +43,14 @@ namespace UIControls.Utilities
         {
             bool first = true;
             bool rotate = false;
-            bool usePTurn = false;
+            bool rotateClockwise = false;
             // Pages are rotated and yielded while the GSJpegger is still open, so consumers should
             // use each file before it is disposed at the end of the loop.
-            using (GSJpegger gS = new GSJpegger(PSFile, DPI))
+            using (GSJpegger jpegger = new GSJpegger(PSFile, DPI))
             {
                 // Only set once enumeration has started; before that it stays null.
-                TempFileLocation = gS.TempDirectory;
-                foreach (FileInfo file in gS)
+                TempFileLocation = jpegger.TempDirectory;
+                foreach (FileInfo file in jpegger)
                 {
                     if (first)
                     {
@@ -63,14 +63,14 @@ namespace UIControls.Utilities
                             rotate = true;
                             //gsjpegger tends to make 90 degree turns in the correct direction, but dvips
                             //needs to go the opposite way, so switch it up
-                            usePTurn = !PSCreatorIs("dvips");
+                            rotateClockwise = !PSCreatorIs("dvips");
                         }
                     }
 
                     if (rotate)
                     {
-                        //rotate the file in place, usePTurn is for the direction
-                        Utilities.Image.RotateInPlace(file, usePTurn);
+                        //rotate the file in place, rotateClockwise is for the direction
+                        Utilities.Image.RotateInPlace(file, rotateClockwise);
                     }
                     yield return file;
                 }

@@ -21,10 +21,10 @@ namespace UIControls.Utilities
                 if (dec.Frames.Count == 0) { return null; }
                 // WPF reports Width in 1/96-inch units, so scaling by DpiX/96 gives pixels, e.g.
                 // Width 816 at 300 DPI gives 2550.
-                double d = (dec.Frames[0].Width / 96.0 * dec.Frames[0].DpiX);
-                double d2 = (dec.Frames[0].Height / 96.0 * dec.Frames[0].DpiY);
+                double width = (dec.Frames[0].Width / 96.0 * dec.Frames[0].DpiX);
+                double height = (dec.Frames[0].Height / 96.0 * dec.Frames[0].DpiY);
                 fs.Close();
-                return new int[] {(int) d, (int) d2 };
+                return new int[] {(int) width, (int) height };
             }
         }
 
