@@ -48,7 +48,7 @@ namespace UIControls
                 p.Top = currTop;
                 // Height over width keeps each page's proportions, e.g. a 1000x1500 page shown 400
                 // px wide gets 600 px.
-                float aspectRatio = (float) p.Image.Height / (float) p.Image.Width;
+                float aspectRatio = (float) p.Image.Height / p.Image.Width;
 
                 p.Width = this.Width;
                 p.Height = (int)(aspectRatio * p.Width);

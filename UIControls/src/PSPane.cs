@@ -107,10 +107,9 @@ namespace UIControls
             {
                 using (GSJpeggerAutoRotate r = new GSJpeggerAutoRotate(PSFile, DPIX))
                 {
-                    // The query is lazy: each page arrives while Ghostscript is still running, so
-                    // pages show up one by one.
-                    IEnumerable<FileInfo> files = from f in r select f;
-                    foreach (FileInfo f in files)
+                    // The enumeration is lazy: each page arrives while Ghostscript is still running,
+                    // so pages show up one by one.
+                    foreach (FileInfo f in r)
                     {
                         // The stream stays open because Image.FromStream needs it for the image's
                         // lifetime; it is closed in OnHandleDestroyed.

@@ -173,7 +173,7 @@ namespace UIControls.Utilities
                 tw.WriteLine("Arguments: " + sinfo.Arguments);
                 tw.WriteLine("Log:");
                 
-                string line="hi";
+                string line;
                 while ((line = gsproc.StandardOutput.ReadLine()) != null)
                 {
                     line = line.Trim();

@@ -139,7 +139,6 @@ namespace UIControls.Utilities
                         // numbers wins.
                         if (line.Contains("BoundingBox"))
                         {
-                            line.Split(' ');
                             // Tokens with signs or decimals fail the digit test and are dropped,
                             // so a box like "0 0 612.5 792" gives three numbers and is skipped.
                             var numbers = line.Split(' ').Where(i => i.Length > 0 && isOnlyNumbers(i))
